@@ -12,5 +12,10 @@ public class AdjustIPhoneX : MonoBehaviour
 
     void Start()
     {
+        // The safe-area inset in pixels, turned into design units.
+        var safeArea = Screen.safeArea;
+        float scale = AdjustScreenControl.TrueHeight / Screen.height;
+        float inset = IsUp ? Screen.height - safeArea.yMax : safeArea.yMin;
+        transform.localPosition += new Vector3(0, (IsUp ? -inset : inset) * scale);
     }
 }

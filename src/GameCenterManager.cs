@@ -17,7 +17,7 @@ public class GameCenterManager : MonoBehaviour {
     }
 
     void Start () {
-        
+        Social.localUser.Authenticate(HandleAuthenticated);
     }
 
     //认证的回调
@@ -36,12 +36,14 @@ public class GameCenterManager : MonoBehaviour {
     /// <param name="id">id</param>
     /// <param name="value"></param>
     public void ReportScore(string id,int value) {
+        Social.ReportScore(value, id, HandleScoreReported);
     }
 
     /// <summary>
     /// 打开排行榜界面
     /// </summary>
     public void OpenRankList() {
+        Social.ShowLeaderboardUI();
     }
 
     /// <summary>

@@ -75,7 +75,7 @@ public class ShopView : MonoBehaviour
 
         var idList = EquipmentDataManager.Instance.GetWeaponOpenBox(count);
         
-        BoxRewardControl.Instance.Show(idList);
+        BoxRewardControl.Instance.Show(idList, false);
         StatsManager.Instance.LogEvent("BuyBoxReward");
         StatsManager.Instance.LogEvent2("game_purchase");
     }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using LF.Unity.LF;
+using LF.Unity;
 using ZALRIZA;
 
 // 统计管理器

@@ -151,7 +151,7 @@ public class WeaponArrow : WeaponBase
             // calls see it as a separate case.
             if (role.IsDead)
                 type = 4;
-            AudioManager.Instance.PlayAudio(type != 3 ? AudioPlayType.EnemyBeHit : AudioPlayType.HeadShot);
+            AudioManager.Instance.PlayAudio(type != 3 ? AudioPlayType.WeaponHitBody : AudioPlayType.WeaponHitHead);
             if (_isPlayer)
             {
                 int score = Singleton<DataManager>.Instance.HitAddScore(type);

@@ -116,7 +116,7 @@ public class WeaponSpear : WeaponBase
         {
             if (_isPlayer) // 打中火球
             {
-                _effectBase.HitOther(other);
+                _effectBase.HitOther(other, null);
             }
             return;
         }
@@ -176,7 +176,7 @@ public class WeaponSpear : WeaponBase
             WeaponManager.Instance.CreateBlood(transform.position);
             if (role.IsDead)
                 type = 4;
-            AudioManager.Instance.PlayAudio(type != 3 ? AudioPlayType.EnemyBeHit : AudioPlayType.HeadShot);
+            AudioManager.Instance.PlayAudio(type != 3 ? AudioPlayType.WeaponHitBody : AudioPlayType.WeaponHitHead);
             if (_isPlayer)
             {
                 int score = Singleton<DataManager>.Instance.HitAddScore(type);
