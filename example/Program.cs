@@ -159,11 +159,11 @@ public static class Program
             Print(view.transform, "  ");
         }
         var start = s.StartView;
-        if (start.gameObject.activeSelf)
+        if (start.LevelProgressTrans.gameObject.activeInHierarchy)
         {
             Console.WriteLine("  level progress: " + Percent(start.LevelProgressTrans.sizeDelta.x / 400));
-            if (start.BossHpObj.activeSelf) Console.WriteLine("  boss hp: " + Percent(start.BossHpImg.fillAmount));
         }
+        if (start.BossHpObj.activeInHierarchy) Console.WriteLine("  boss hp: " + Percent(start.BossHpImg.fillAmount));
         if (s.PlayView.ContinueBtnObj.activeInHierarchy)
         {
             Console.WriteLine("  continue offer: " + Percent(s.PlayView.ContinueCircleImg.fillAmount));
@@ -195,6 +195,8 @@ public static class Program
     {
         var text = t.GetComponent<TMP_Text>();
         if (text && !string.IsNullOrEmpty(text.text)) return t.name + ": " + text.text.Replace("\n", " ");
+        var icon = t.GetComponent<BoxRewardIcon>();
+        if (icon && icon.IconSprite.sprite) return t.name + ": " + icon.IconSprite.sprite.name;
         if (t.GetComponent<Button>() || t.name.Contains("Btn")) return "[" + t.name + "]";
         if (t.name.EndsWith("ViewObj") || t.name == "SuccessImg") return "(" + t.name + " shown)";
         return null;

@@ -66,6 +66,11 @@ public class Scene
         Fill(s.StartView);
         Obj("EquipShopBtns", s.StartView.RightBottomTrans).AddComponent<Button>();
         Under(s.StartView.RightBottomTrans, s.StartView.EquipmentBtnTrans, s.StartView.ShopBtnTrans, s.StartView.AdsBtnObj.transform);
+        var start = s.StartView;
+        Under(start.GoldTrans, start.GoldTxt, start.GoldAddTrans);
+        Under(start.LevelTrans, start.CurLevelTxt, start.NextLevelTxt, start.LevelProgressTrans);
+        Under(start.BossHpObj.transform, start.BossHpImg, start.BossNameTxt);
+        Under(start.TopMiddleTrans, start.LevelTrans, start.BossHpObj.transform, start.CurScoreTxt, start.MaxScoreTxt);
         s.StartView.HeadShotTrans.gameObject.AddComponent<TextMeshProUGUI>().text = "HEADSHOT";
         s.StartView.LevelProgressTrans.sizeDelta = new Vector2(400, 30);
         s.PlayView = Fill(Obj("PlayView", s.UIRoot).AddComponent<PlayView>());
@@ -201,7 +206,7 @@ public class Scene
         Fill(BoxReward, UIRoot);
     }
 
-    // Skinned objects in the UI and the game world, and the two backgrounds.
+    // Skinned objects, the two backgrounds and the backdrop that the screen adjusters move.
     void BuildSkins()
     {
         SkinManager = Obj("SkinManager", Root.transform).AddComponent<SkinManager>();
@@ -210,6 +215,11 @@ public class Scene
         SkinManager.BgObj1 = Obj("Bg1", GameRoot);
         SkinManager.BgObj2 = Obj("Bg2", GameRoot);
         SkinManager.BgObj1.SetActive(false);
+        Obj("BgDown", GameRoot).AddComponent<AdjustBgDown>();
+        Obj("MountainLeft", GameRoot).AddComponent<AdjustLeftMountain>();
+        Obj("MountainRight", GameRoot).AddComponent<AdjustRightMountain>();
+        Obj("Cloud", GameRoot).AddComponent<CloudMove>();
+        StartView.TopMiddleTrans.gameObject.AddComponent<AdjustIPhoneX>();
         var button = Obj("SkinButton", StartView.transform);
         button.AddComponent<Image>();
         button.AddComponent<Button>();
@@ -279,7 +289,9 @@ public class Scene
     {
         var weapon = NewestWeapon("Weapon");
         if (!weapon) throw new InvalidOperationException("no player weapon is flying");
-        var role = EnemyManager.Instance.RoleList[enemy];
+        var enemies = EnemyManager.Instance.RoleList;
+        if (enemy >= enemies.Count) throw new InvalidOperationException("no enemy " + enemy);
+        var role = enemies[enemy];
         var flicker = role.GetComponentInChildren<FlickerControl>();
         if (flicker)
         {
