@@ -22,7 +22,7 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public Type type = Type.Simple;
         public float fillAmount = 1f;
-        public void SetNativeSize() { }
+        public void SetNativeSize() { } // sprites are blank placeholders with no size
     }
 
     public struct SpriteState
