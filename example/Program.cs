@@ -71,15 +71,16 @@ public static class Program
             case "tab": equipment.OnToggleClick(n); return true;
             case "weapon":
                 var weaponCell = Cell<WeaponCell>(equipment.WeaponView.CellObj, n);
-                if (act == "equip") weaponCell.OnClickEquip();
-                else weaponCell.OnClickLevelUp();
-                return act == "equip" || act == "levelup";
-            case "upgrade": WeaponLevelUpView.Instance.OnClickLevelUp(); return true;
+                if (act == "equip") Press(weaponCell.EquipBtnObj, weaponCell.OnClickEquip);
+                else if (act == "levelup") Press(weaponCell.LevelUpBtn.enabled, weaponCell.OnClickLevelUp);
+                else return false;
+                return true;
+            case "upgrade": Press(WeaponLevelUpView.Instance.BtnObj, WeaponLevelUpView.Instance.OnClickLevelUp); return true;
             case "helmet":
                 var helmetCell = Cell<HelmetCell>(equipment.HelmetView.CellObj, n);
-                if (act == "buy") helmetCell.OnClickBuy();
-                else if (act == "equip") helmetCell.OnClickEquip();
-                else if (act == "off") helmetCell.OnClickEquipNo();
+                if (act == "buy") Press(helmetCell.BtnBuyObj, helmetCell.OnClickBuy);
+                else if (act == "equip") Press(helmetCell.EquipBtnObj, helmetCell.OnClickEquip);
+                else if (act == "off") Press(helmetCell.EquipNoBtnObj, helmetCell.OnClickEquipNo);
                 else return false;
                 return true;
             case "shield":
@@ -91,8 +92,8 @@ public static class Program
                     return true;
                 }
                 var shieldCell = Cell<ShieldCell>(equipment.ShieldView.CellObj, n);
-                if (act == "equip") shieldCell.OnClickEquip();
-                else if (act == "off") shieldCell.OnClickEquipNo();
+                if (act == "equip") Press(shieldCell.EquipBtnObj, shieldCell.OnClickEquip);
+                else if (act == "off") Press(shieldCell.EquipNoBtnObj, shieldCell.OnClickEquipNo);
                 else return false;
                 return true;
             case "gift":
@@ -120,6 +121,15 @@ public static class Program
             case "rank": s.SetView.OnClickRank(); return true;
         }
         return false;
+    }
+
+    // A tap reaches a button only while it is shown (and enabled).
+    static void Press(GameObject button, Action handler) => Press(button.activeInHierarchy, handler);
+
+    static void Press(bool isShown, Action handler)
+    {
+        if (!isShown) throw new InvalidOperationException("that button is not shown");
+        handler();
     }
 
     // The cell of item id N, cloned from the template as "Cell" + (N - 1).

@@ -167,7 +167,7 @@ public class Scene
         view.WeaponView = Tab<WeaponView, WeaponCell>(content);
         view.HelmetView = Tab<HelmetView, HelmetCell>(content);
         var weaponCell = view.WeaponView.CellObj.GetComponent<WeaponCell>();
-        Under(weaponCell.LevelUpObj.transform, weaponCell.LevelUpBtn, weaponCell.LevelUpNormalObj.transform, weaponCell.LevelUpEquipedObj.transform);
+        Under(weaponCell.LevelUpObj.transform, weaponCell.LevelUpNormalObj.transform, weaponCell.LevelUpEquipedObj.transform);
         var helmetCell = view.HelmetView.CellObj.GetComponent<HelmetCell>();
         Under(helmetCell.BtnBuyObj.transform, helmetCell.BuyBtn, helmetCell.BuyGoldTxt, helmetCell.BuyCanIconObj.transform, helmetCell.BuyNotCanIconObj.transform);
         var shieldView = view.ShieldView = Tab<ShieldView, ShieldCell>(content);
@@ -219,7 +219,7 @@ public class Scene
         Obj("MountainLeft", GameRoot).AddComponent<AdjustLeftMountain>();
         Obj("MountainRight", GameRoot).AddComponent<AdjustRightMountain>();
         Obj("Cloud", GameRoot).AddComponent<CloudMove>();
-        StartView.TopMiddleTrans.gameObject.AddComponent<AdjustIPhoneX>();
+        PlayView.transform.Find("PauseBtn").gameObject.AddComponent<AdjustIPhoneX>();
         var button = Obj("SkinButton", StartView.transform);
         button.AddComponent<Image>();
         button.AddComponent<Button>();

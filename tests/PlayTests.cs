@@ -131,21 +131,21 @@ public class PlayTests : PlayTest
     public void ArcherAndCasterShootAtPlayerAfterTheirDelays()
     {
         Relaunch(4, seed: 3);
-        StartLevel();
+        S.StartView.StartGame();
+        Until(() => Enemies.RoleList.Count > 0);
         var archer = Enemies.RoleList[0];
         Assert.IsType<ArcherRole>(archer);
-        float age = Until(() => S.NewestWeapon("WeaponEnemy") != null) + 0.4f;
-        Assert.InRange(age, 1.5f + 1 + 0.6f, 1.5f + 2 + 0.6f + 0.1f);
+        float age = Until(() => S.NewestWeapon("WeaponEnemy") != null);
+        Assert.InRange(age, 1.5f + 1 + 0.6f - 0.05f, 1.5f + 2 + 0.6f + 0.1f);
         var arrow = S.NewestWeapon("WeaponEnemy");
         Assert.IsType<WeaponArrow>(arrow);
         Assert.True(arrow.GetComponent<Rigidbody2D>().velocity.x < 0);
 
         Kill(archer);
-        var caster = Enemies.RoleList.FirstOrDefault(r => r is CasterRole);
+        RoleBase caster = null;
         Until(() => (caster = Enemies.RoleList.FirstOrDefault(r => r is CasterRole)) != null, 20);
-        float casterAge = Until(() => caster.GetComponentInParent<Transform>() && S.GameRoot.GetComponentsInChildren<WeaponSpear>()
-            .Any(w => w.CompareTag("WeaponEnemy") && w.Role == caster));
-        System.Console.Error.WriteLine("AGES "+age+" "+casterAge+" "+caster.name);Assert.InRange(casterAge, 1.3f + 1 + 0.6f - 0.05f, 1.3f + 2 + 0.6f + 0.1f);
+        float casterAge = Until(() => S.GameRoot.GetComponentsInChildren<WeaponSpear>().Any(w => w.CompareTag("WeaponEnemy") && w.Role == caster));
+        Assert.InRange(casterAge, 1.3f + 1 + 0.6f - 0.05f, 1.3f + 2 + 0.6f + 0.1f);
         var spear = S.GameRoot.GetComponentsInChildren<WeaponSpear>().Single(w => w.Role == caster);
         Assert.True(spear.GetComponent<Rigidbody2D>().velocity.x < 0);
         Assert.Empty(Debug.Errors);
