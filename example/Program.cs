@@ -97,7 +97,7 @@ public static class Program
                 else return false;
                 return true;
             case "gift":
-                if (arg == "get") equipment.GiftView.OnClickGift();
+                if (arg == "get") Press(equipment.GiftView.GiftBtn.enabled, equipment.GiftView.OnClickGift);
                 else if (arg == "ad") equipment.GiftView.OnClickWatchAds();
                 else return false;
                 return true;

@@ -171,12 +171,12 @@ public class EquipmentView : MonoBehaviour
 
     void Update()
     {
-        // Per-frame updates run only while the screen is shown. GiftView.FrameUpdate is not called
-        // from here.
+        // Per-frame updates run only while the screen is shown.
         if (!_isShow) return;
         
         WeaponView.FrameUpdate();
         HelmetView.FrameUpdate();
+        GiftView.FrameUpdate();
         
         JudgeNewLevelUpTag();
     }

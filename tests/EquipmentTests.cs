@@ -50,10 +50,10 @@ public class EquipmentTests : GameTest
         Assert.Equal("4/4", cell.CountTxt.text);
         Assert.Equal("Damage 55", cell.DescTxt.text);
 
-        // Level 2 -> 3 needs 4 copies (held) and 100 gold (only 10): nothing is spent.
-        WeaponLevelUpView.Instance.OnClickLevelUp();
-        Assert.Equal((2, 4, 10), (data.Level, data.Count, Data.Gold));
+        // Level 2 -> 3 needs 4 copies (held) and 100 gold (only 10): no upgrade button to tap.
+        Assert.Equal("100", WeaponLevelUpView.Instance.GoldTxt.text);
         Assert.False(WeaponLevelUpView.Instance.BtnObj.activeSelf);
+        Assert.Equal((2, 4, 10), (data.Level, data.Count, Data.Gold));
         Assert.Empty(Debug.Errors);
     }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using ZALRIZA;
 
-public class PlayRulesTests : PlayTest
+public class PlayRulesTests : PlayFlowTest
 {
     #region DataManager
 

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Helpers shared by the play tests: saved state, waiting on the frame step, killing enemies.</summary>
-public abstract class PlayTest : GameTest
+public abstract class PlayFlowTest : GameTest
 {
     protected static EnemyManager Enemies => EnemyManager.Instance;
 
@@ -51,7 +51,7 @@ public abstract class PlayTest : GameTest
     }
 }
 
-public class PlayTests : PlayTest
+public class PlayTests : PlayFlowTest
 {
     [Fact]
     public void LaunchShowsSavedProgressAndConfig()
@@ -175,7 +175,7 @@ public class PlayTests : PlayTest
         Assert.Equal(3, Data.Level);
         Assert.Equal(3, PlayerPrefs.GetInt("Level"));
         Assert.Contains(EventTracker.Tracked, e => e.Name == "Level003");
-        Assert.Equal(3, Social.Scores["com.galrivio.thewarrior.highlevel"]);
+        Assert.Equal(3, Social.Scores[GameCenterManager.Level]);
         Assert.True(S.PlayView.SuccessImg.gameObject.activeSelf);
         Assert.False(S.PlayView.SuccessBtnObj.activeSelf);
         Scene.Run(0.6f);
