@@ -8,13 +8,12 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic }
+    public enum Ease { OutQuad, Linear }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast }
 
     public static class DOTween
     {
-        public static Ease defaultEaseType = Ease.OutQuad;
         static readonly List<Tween> tweens = new List<Tween>();
 
         public static void Init() { Hook(); }
@@ -53,22 +52,8 @@ namespace DG.Tweening
             return n;
         }
 
-        internal static float Evaluate(Ease ease, float t)
-        {
-            switch (ease)
-            {
-                case Ease.Linear: return t;
-                case Ease.InSine: return 1f - (float)Math.Cos(t * Math.PI / 2);
-                case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
-                case Ease.InOutSine: return -((float)Math.Cos(Math.PI * t) - 1f) / 2f;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: return 1f - (1f - t) * (1f - t) * (1f - t);
-                case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
-                default: return 1f - (1f - t) * (1f - t); // OutQuad
-            }
-        }
+        // The default ease slows towards the end.
+        internal static float Evaluate(Ease ease, float t) => ease == Ease.Linear ? t : 1f - (1f - t) * (1f - t);
     }
 
     public class Tween
@@ -76,13 +61,11 @@ namespace DG.Tweening
         public TweenCallback onComplete;
         internal object target;
         internal float duration, delay, elapsed;
-        internal Ease ease = DOTween.defaultEaseType;
+        internal Ease ease = Ease.OutQuad;
         internal int loops = 1, loopsDone;
         internal bool active = true, paused, started;
         internal Action startup;          // reads the start value
         internal Action<float> apply;     // eased progress 0..1; exactly 1 sets the end value
-
-        public bool IsActive() => active;
 
         bool TargetAlive() => !(target is UnityEngine.Object o) || o;
 
@@ -125,7 +108,7 @@ namespace DG.Tweening
     {
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { if (!t.started) t.delay = delay; return t; }
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease == Ease.Unset ? DOTween.defaultEaseType : ease; return t; }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
         public static T Pause<T>(this T t) where T : Tween { t.paused = true; return t; }
         public static T Play<T>(this T t) where T : Tween { t.paused = false; return t; }
@@ -173,25 +156,16 @@ namespace DG.Tweening
         public static Tweener DOMoveY(this Transform t, float endValue, float duration) =>
             Float(t, () => t.position.y, y => { var p = t.position; p.y = y; t.position = p; }, endValue, duration);
 
-        // Fast: each Euler angle takes the shorter way (an exact half turn goes forward);
-        // FastBeyond360: straight from the current angles to the given ones;
-        // LocalAxisAdd / WorldAxisAdd: the angles are added to the start rotation.
+        // Fast: each Euler angle takes the shorter way (an exact half turn goes forward).
         public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            var fromE = Vector3.zero; var toE = endValue; var fromQ = Quaternion.identity;
+            var fromE = Vector3.zero; var toE = endValue;
             Action startup = () =>
             {
-                fromQ = t.localRotation; fromE = t.localEulerAngles;
-                if (mode == RotateMode.Fast)
-                    toE = fromE + new Vector3(Delta(fromE.x, endValue.x), Delta(fromE.y, endValue.y), Delta(fromE.z, endValue.z));
+                fromE = t.localEulerAngles;
+                toE = fromE + new Vector3(Delta(fromE.x, endValue.x), Delta(fromE.y, endValue.y), Delta(fromE.z, endValue.z));
             };
-            Action<float> apply = p =>
-            {
-                if (mode == RotateMode.LocalAxisAdd) t.localRotation = fromQ * Quaternion.Euler(L(Vector3.zero, endValue, p));
-                else if (mode == RotateMode.WorldAxisAdd) t.localRotation = Quaternion.Euler(L(Vector3.zero, endValue, p)) * fromQ;
-                else t.localRotation = Quaternion.Euler(p >= 1f && mode == RotateMode.Fast ? endValue : L(fromE, toE, p));
-            };
-            return Make(t, duration, startup, apply);
+            return Make(t, duration, startup, p => t.localRotation = Quaternion.Euler(p >= 1f ? endValue : L(fromE, toE, p)));
         }
 
         static float Delta(float from, float to)
