@@ -70,14 +70,14 @@ public static class Program
             case "home": s.PlayView.OnClickReturn(); return true;
             case "tab": equipment.OnToggleClick(n); return true;
             case "weapon":
-                var weaponCell = Cell<WeaponCell>(equipment.WeaponView.CellObj, n);
+                var weaponCell = Scene.Cell<WeaponCell>(equipment.WeaponView.CellObj, n);
                 if (act == "equip") Press(weaponCell.EquipBtnObj, weaponCell.OnClickEquip);
                 else if (act == "levelup") Press(weaponCell.LevelUpBtn.enabled, weaponCell.OnClickLevelUp);
                 else return false;
                 return true;
             case "upgrade": Press(WeaponLevelUpView.Instance.BtnObj, WeaponLevelUpView.Instance.OnClickLevelUp); return true;
             case "helmet":
-                var helmetCell = Cell<HelmetCell>(equipment.HelmetView.CellObj, n);
+                var helmetCell = Scene.Cell<HelmetCell>(equipment.HelmetView.CellObj, n);
                 if (act == "buy") Press(helmetCell.BtnBuyObj, helmetCell.OnClickBuy);
                 else if (act == "equip") Press(helmetCell.EquipBtnObj, helmetCell.OnClickEquip);
                 else if (act == "off") Press(helmetCell.EquipNoBtnObj, helmetCell.OnClickEquipNo);
@@ -91,7 +91,7 @@ public static class Program
                     s.EndUnlockAnims();
                     return true;
                 }
-                var shieldCell = Cell<ShieldCell>(equipment.ShieldView.CellObj, n);
+                var shieldCell = Scene.Cell<ShieldCell>(equipment.ShieldView.CellObj, n);
                 if (act == "equip") Press(shieldCell.EquipBtnObj, shieldCell.OnClickEquip);
                 else if (act == "off") Press(shieldCell.EquipNoBtnObj, shieldCell.OnClickEquipNo);
                 else return false;
@@ -130,12 +130,6 @@ public static class Program
     {
         if (!isShown) throw new InvalidOperationException("that button is not shown");
         handler();
-    }
-
-    // The cell of item id N, cloned from the template as "Cell" + (N - 1).
-    static T Cell<T>(GameObject template, int id) where T : Component
-    {
-        return template.transform.parent.Find("Cell" + (id - 1)).GetComponent<T>();
     }
 
     // The close button of the panel on top.
@@ -229,8 +223,9 @@ public static class Program
                               (enemy.GetComponentInChildren<Helmet>() ? ", helmet" : "") + (enemy.GetComponentInChildren<Shield>() ? ", shield" : "") +
                               (enemy.gameObject.activeSelf ? "" : ", blinked away"));
         }
-        int mine = s.GameRoot.GetComponentsInChildren<WeaponBase>().Count(w => w.CompareTag("Weapon") && w.GetComponent<Rigidbody2D>().simulated);
-        int theirs = s.GameRoot.GetComponentsInChildren<WeaponBase>().Count(w => !w.CompareTag("Weapon") && w.GetComponent<Rigidbody2D>().simulated);
+        var flying = s.FlyingWeapons();
+        int mine = flying.Count(w => w.CompareTag("Weapon"));
+        int theirs = flying.Length - mine;
         Console.WriteLine($"  flying: {mine} player weapon(s), {theirs} enemy weapon(s)");
     }
 

@@ -265,16 +265,17 @@ public class Scene
         b.SendMessage("OnTriggerEnter2D", a.GetComponent<Collider2D>());
     }
 
-    // The newest weapon still flying (its body still simulated) with one of the tags.
-    public WeaponBase NewestWeapon(params string[] tags)
-    {
-        WeaponBase newest = null;
-        foreach (var weapon in GameRoot.GetComponentsInChildren<WeaponBase>())
-        {
-            if (Array.IndexOf(tags, weapon.tag) >= 0 && weapon.GetComponent<Rigidbody2D>().simulated) newest = weapon;
-        }
-        return newest;
-    }
+    // Weapons still flying (their bodies still simulated), oldest first.
+    public WeaponBase[] FlyingWeapons() =>
+        Array.FindAll(GameRoot.GetComponentsInChildren<WeaponBase>(), weapon => weapon.GetComponent<Rigidbody2D>().simulated);
+
+    // The newest flying weapon with one of the tags.
+    public WeaponBase NewestWeapon(params string[] tags) =>
+        Array.FindLast(FlyingWeapons(), weapon => Array.IndexOf(tags, weapon.tag) >= 0);
+
+    // The cell of item id N, cloned from a tab's template as "Cell" + (N - 1).
+    public static T Cell<T>(GameObject template, int id) where T : Component =>
+        template.transform.parent.Find("Cell" + (id - 1)).GetComponent<T>();
 
     // What a weapon meets first at a part: a helmet over the head, a shield before the body.
     static Component PartCollider(RoleBase role, string part)

@@ -11,8 +11,7 @@ public class EquipmentRulesTests : GameTest
     static EquipmentDataManager Equip => EquipmentDataManager.Instance;
     static List<WeaponData> Weapons => Equip.WeaponSaveData.DataList;
 
-    static WeaponCell WeaponCell(Scene s, int id) =>
-        s.EquipmentView.WeaponView.CellObj.transform.parent.Find("Cell" + (id - 1)).GetComponent<WeaponCell>();
+    static WeaponCell WeaponCell(Scene s, int id) => Scene.Cell<WeaponCell>(s.EquipmentView.WeaponView.CellObj, id);
 
     // Relaunches with weapon 1 saved at that level and count, and that much gold, its level-up view open.
     WeaponLevelUpView OpenLevelUp(int level, int count, int gold)
@@ -115,7 +114,7 @@ public class EquipmentRulesTests : GameTest
 
         S.EquipmentView.OnToggleClick(0);
         Scene.Run(0.1f);
-        var helmet4 = S.EquipmentView.HelmetView.CellObj.transform.parent.Find("Cell3").GetComponent<HelmetCell>();
+        var helmet4 = Scene.Cell<HelmetCell>(S.EquipmentView.HelmetView.CellObj, 4);
         Assert.True(helmet4.TagNewObj.activeSelf);
         Assert.False(Equip.IsShowNewTagHelmet(4) || Equip.IsShowNewTagHelmet(1));
         Equip.HelmetAddCount(4, 1);

@@ -16,10 +16,6 @@ public class EquipmentTests : GameTest
         Scene.Run(0.1f);
     }
 
-    // The cell of item id N, as the host finds it.
-    static T Cell<T>(GameObject template, int id) where T : Component =>
-        template.transform.parent.Find("Cell" + (id - 1)).GetComponent<T>();
-
     [Fact]
     public void WeaponTab_EquipsAndLevelsUpWithCopiesAndGold()
     {
@@ -29,7 +25,7 @@ public class EquipmentTests : GameTest
         OpenTab(1);
         var view = S.EquipmentView.WeaponView;
 
-        Cell<WeaponCell>(view.CellObj, 2).OnClickEquip();
+        Scene.Cell<WeaponCell>(view.CellObj, 2).OnClickEquip();
         Scene.Run(0.1f);
         Assert.Equal(2, Data.WeaponId);
         Assert.Equal(2, PlayerPrefs.GetInt("EquipedWeaponId"));
@@ -37,10 +33,10 @@ public class EquipmentTests : GameTest
         var held = Player.PlayerEquipmentContrl.WeaponTrans;
         Assert.Equal(1, held.childCount);
         Assert.Equal("Weapon/PlayerShow/2(Clone)", held.GetChild(0).name);
-        Assert.True(Cell<WeaponCell>(view.CellObj, 2).EquipedTxtObj.activeSelf);
-        Assert.True(Cell<WeaponCell>(view.CellObj, 1).EquipBtnObj.activeSelf);
+        Assert.True(Scene.Cell<WeaponCell>(view.CellObj, 2).EquipedTxtObj.activeSelf);
+        Assert.True(Scene.Cell<WeaponCell>(view.CellObj, 1).EquipBtnObj.activeSelf);
 
-        var cell = Cell<WeaponCell>(view.CellObj, 1);
+        var cell = Scene.Cell<WeaponCell>(view.CellObj, 1);
         cell.OnClickLevelUp();
         WeaponLevelUpView.Instance.OnClickLevelUp();
         Scene.Run(0.5f);
@@ -66,8 +62,8 @@ public class EquipmentTests : GameTest
         Restart(1, keepPrefs: true);
         OpenTab(0);
         var template = S.EquipmentView.HelmetView.CellObj;
-        var leather = Cell<HelmetCell>(template, 1);
-        var iron = Cell<HelmetCell>(template, 2);
+        var leather = Scene.Cell<HelmetCell>(template, 1);
+        var iron = Scene.Cell<HelmetCell>(template, 2);
         Assert.True(leather.BtnBuyObj.activeSelf);
         Assert.True(iron.BtnLockObj.activeSelf);
         Assert.Equal("Make 2/3 headshots", iron.DescTxt.text);
@@ -111,7 +107,7 @@ public class EquipmentTests : GameTest
         Assert.Equal(500, Data.Gold);
         Assert.Single(owned);
         Assert.Contains("\"Count\":0", PlayerPrefs.GetString("ShieldData"));
-        var cell = Cell<ShieldCell>(view.CellObj, owned[0].Id);
+        var cell = Scene.Cell<ShieldCell>(view.CellObj, owned[0].Id);
         Assert.True(cell.EquipBtnObj.activeSelf);
 
         // 500 gold is too little: nothing is spent or granted.

@@ -65,7 +65,7 @@ public class PlayTests : PlayFlowTest
         Assert.True(start.gameObject.activeSelf);
         Assert.False(S.PlayView.gameObject.activeSelf);
         Assert.Equal(("5", "6", "123", "MAX SCORE:77"), (start.CurLevelTxt.text, start.NextLevelTxt.text, start.GoldTxt.text, start.MaxScoreTxt.text));
-        var spear = S.EquipmentView.WeaponView.CellObj.transform.parent.Find("Cell0").GetComponent<WeaponCell>();
+        var spear = Scene.Cell<WeaponCell>(S.EquipmentView.WeaponView.CellObj, 1);
         Assert.Equal(("Spear", "Damage 50"), (spear.NameTxt.text, spear.DescTxt.text));
         Assert.Empty(Debug.Errors);
     }
