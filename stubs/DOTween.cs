@@ -110,8 +110,9 @@ namespace DG.Tweening
         public static T SetDelay<T>(this T t, float delay) where T : Tween { if (!t.started) t.delay = delay; return t; }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
-        public static T Pause<T>(this T t) where T : Tween { t.paused = true; return t; }
-        public static T Play<T>(this T t) where T : Tween { t.paused = false; return t; }
+        // Play and Pause on a null tween do nothing and return it.
+        public static T Pause<T>(this T t) where T : Tween { if (t != null) t.paused = true; return t; }
+        public static T Play<T>(this T t) where T : Tween { if (t != null) t.paused = false; return t; }
     }
 
     public static class ShortcutExtensions

@@ -8,7 +8,6 @@ using Xunit;
 /// <summary>The rules the equipment, gift and store jobs rest on.</summary>
 public class EquipmentRulesTests : GameTest
 {
-    static EquipmentDataManager Equip => EquipmentDataManager.Instance;
     static List<WeaponData> Weapons => Equip.WeaponSaveData.DataList;
 
     static WeaponCell WeaponCell(Scene s, int id) => Scene.Cell<WeaponCell>(s.EquipmentView.WeaponView.CellObj, id);

@@ -5,7 +5,6 @@ using Xunit;
 /// <summary>The equipment view's tabs, driven as the host's weapon/helmet/shield/gift commands do.</summary>
 public class EquipmentTests : GameTest
 {
-    static EquipmentDataManager Equip => EquipmentDataManager.Instance;
     static PlayerControl Player => PlayerMgr.Instance.PlayerContrl;
 
     void OpenTab(int tab)

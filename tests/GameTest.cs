@@ -42,6 +42,7 @@ public abstract class GameTest
     }
 
     protected static DataManager Data => DataManager.Instance;
+    protected static EquipmentDataManager Equip => EquipmentDataManager.Instance;
 
     // Starts a level from the start screen and runs until the first enemy has spawned.
     protected void StartLevel()

@@ -14,10 +14,12 @@ public class ShopTests : GameTest
     [Fact]
     public void BuyBox_FirstGrantsThreeWeaponsAndShowsBox_AdGoldGives50()
     {
+        Restart(4); // a seed whose first box holds rare weapons
         Data.ChangeGold(1000);
         S.StartView.OnClickShop();
         Scene.Run(0.4f);
         int copies = WeaponCopies;
+        var before = Equip.WeaponSaveData.DataList.Select(d => d.Count).ToArray();
 
         S.ShopView.OnClickBuyBox();
         Scene.Run(0.1f);
@@ -27,6 +29,13 @@ public class ShopTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("BuyBoxCount"));
         Assert.True(S.BoxReward.ContentObj.activeSelf);
         Assert.Equal(1, Tracked("BuyBoxReward"));
+
+        // Each reward, a rare one (rarity 3 and up) among them, is revealed into its own bottom-row cell.
+        var won = Enumerable.Range(1, 12).SelectMany(id => Enumerable.Repeat(id, Equip.WeaponSaveData.DataList[id - 1].Count - before[id - 1]));
+        Assert.Contains(won, id => Equip.GetWeaponConfigData(id).Rare >= 3);
+        S.Reveal();
+        var shown = S.BoxReward.CellDownObj.transform.parent.GetComponentsInChildren<BoxRewardIcon>().Select(c => c.IconSprite.sprite);
+        Assert.Equal(won.Select(EquipmentResManager.Instance.GetWeaponIcon).OrderBy(i => i.name), shown.OrderBy(i => i.name));
 
         // 200 gold buys no box.
         S.ShopView.OnClickBuyBox();

@@ -21,18 +21,22 @@ namespace UnityEngine
         static readonly List<(MonoBehaviour mb, string name, double due)> _invokes = new List<(MonoBehaviour, string, double)>();
         static readonly List<(Object obj, double due)> _destroys = new List<(Object, double)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
+        static double _fixedTime;
 
         // Raised once per frame with the scaled delta time, after Invokes and before LateUpdate.
         public static event Action<float> Tick;
         // Raised at the end of Reset.
         public static event Action Resetting;
 
-        // One frame: Time, input, pending Start, Update, coroutines, Invokes, Tick, LateUpdate, due Destroys.
+        // One frame: Time, input, pending Start, FixedUpdate at each fixed step the frame's time covers,
+        // Update, coroutines, Invokes, Tick, LateUpdate, due Destroys.
         public static void Step(float dt)
         {
             Time.Advance(dt);
             Input.BeginFrame();
             RunStarts();
+            for (; _fixedTime + Time.fixedDeltaTime <= Time._time + Eps; _fixedTime += Time.fixedDeltaTime)
+                foreach (var mb in Snapshot()) if (Runs(mb)) Call(mb, "FixedUpdate");
             foreach (var mb in Snapshot()) if (Runs(mb)) Call(mb, "Update");
             RunCoroutines();
             RunInvokes();
@@ -49,6 +53,7 @@ namespace UnityEngine
             foreach (var go in _objects.ToArray()) DestroyNow(go);
             _objects.Clear(); _behaviours.Clear(); _startQueue.Clear();
             _coroutines.Clear(); _invokes.Clear(); _destroys.Clear();
+            _fixedTime = 0;
             Resources.ResetAssets();
             Time.ResetTime();
             Input.ResetInput();
