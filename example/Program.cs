@@ -41,19 +41,20 @@ public static class Program
         int n = a.Length > 1 && int.TryParse(a[1], out var number) ? number : 0;
         string act = a.Length > 2 ? a[2] : "";
         var equipment = s.EquipmentView;
+        var play = s.PlayView;
         switch (a[0])
         {
             case "look": Look(s); return true;
             case "wait": Scene.Run(float.Parse(arg)); return true;
-            case "start": s.StartView.StartGame(); return true;
+            case "start": Press(StartShown(s), s.StartView.StartGame); return true;
             case "equip":
-                if (s.PlayView.gameObject.activeSelf) s.PlayView.OnClickEquip();
-                else s.StartView.OnClickEquip();
+                if (play.gameObject.activeSelf) Press(play.SettlementViewObj.activeSelf || play.SuccessBtnObj.activeInHierarchy, play.OnClickEquip);
+                else Press(StartShown(s), s.StartView.OnClickEquip);
                 return true;
-            case "shop": s.StartView.OnClickShop(); return true;
-            case "set": s.StartView.OnClickSet(); return true;
-            case "skin": s.StartView.ChangeSkin(); return true;
-            case "ads": s.StartView.OnClickAds(); return true;
+            case "shop": Press(StartShown(s), s.StartView.OnClickShop); return true;
+            case "set": Press(StartShown(s), s.StartView.OnClickSet); return true;
+            case "skin": Press(s.StartView.SkinBtnTrans.gameObject, s.StartView.ChangeSkin); return true;
+            case "ads": Press(StartShown(s) && s.StartView.AdsBtnObj.activeSelf, s.StartView.OnClickAds); return true;
             case "drag":
                 Scene.Drag(new Vector3(float.Parse(a[1]), float.Parse(a[2])), new Vector3(float.Parse(a[3]), float.Parse(a[4])));
                 return true;
@@ -61,14 +62,14 @@ public static class Program
             case "struck": s.Struck(arg); return true;
             case "tapbox": s.TapBox(); return true;
             case "reveal": s.Reveal(); return true;
-            case "pause": s.PlayView.ShowPauseView(); return true;
-            case "resume": s.PlayView.HidePauseView(); return true;
-            case "reset": s.PlayView.ResetCurLevel(); return true;
-            case "continue": s.PlayView.ReEnterLevel(true); return true;
-            case "restart": s.PlayView.ReEnterLevel(false); return true;
-            case "next": s.PlayView.OnClickNext(); return true;
-            case "home": s.PlayView.OnClickReturn(); return true;
-            case "tab": equipment.OnToggleClick(n); return true;
+            case "pause": Press(play.gameObject.activeSelf && !play.PauseViewObj.activeSelf, play.ShowPauseView); return true;
+            case "resume": Press(play.PauseViewObj, play.HidePauseView); return true;
+            case "reset": Press(play.PauseViewObj, play.ResetCurLevel); return true;
+            case "continue": Press(play.ContinueBtnObj, () => play.ReEnterLevel(true)); return true;
+            case "restart": Press(play.RestartBtnObj, () => play.ReEnterLevel(false)); return true;
+            case "next": Press(play.SuccessBtnObj, play.OnClickNext); return true;
+            case "home": Press(play.PauseViewObj.activeInHierarchy || play.SettlementViewObj.activeInHierarchy || play.SuccessBtnObj.activeInHierarchy, play.OnClickReturn); return true;
+            case "tab": Press(EquipmentShown(s), () => equipment.OnToggleClick(n)); return true;
             case "weapon":
                 var weaponCell = Scene.Cell<WeaponCell>(equipment.WeaponView.CellObj, n);
                 if (act == "equip") Press(weaponCell.EquipBtnObj, weaponCell.OnClickEquip);
@@ -86,7 +87,7 @@ public static class Program
             case "shield":
                 if (arg == "buy")
                 {
-                    equipment.ShieldView.OnClickBuy();
+                    Press(EquipmentShown(s) && equipment.ShieldView.BuyBtn.gameObject.activeInHierarchy, equipment.ShieldView.OnClickBuy);
                     Scene.Run(0.6f);
                     s.EndUnlockAnims();
                     return true;
@@ -97,28 +98,31 @@ public static class Program
                 else return false;
                 return true;
             case "gift":
-                if (arg == "get") Press(equipment.GiftView.GiftBtn.enabled, equipment.GiftView.OnClickGift);
-                else if (arg == "ad") equipment.GiftView.OnClickWatchAds();
+                if (arg == "get") Press(EquipmentShown(s) && equipment.GiftView.GiftBtn.gameObject.activeInHierarchy && equipment.GiftView.GiftBtn.enabled, equipment.GiftView.OnClickGift);
+                else if (arg == "ad") Press(EquipmentShown(s) && equipment.GiftView.gameObject.activeInHierarchy, equipment.GiftView.OnClickWatchAds);
                 else return false;
                 return true;
             case "close": Close(s); return true;
-            case "buybox": s.ShopView.OnClickBuyBox(); return true;
-            case "adgold": s.ShopView.OnClickAdsGold(); return true;
+            case "buybox": Press(s.ShopView.ContentObj, s.ShopView.OnClickBuyBox); return true;
+            case "adgold": Press(s.ShopView.ContentObj, s.ShopView.OnClickAdsGold); return true;
             case "buy":
-                switch (arg)
+                Action buy = arg switch
                 {
-                    case "gift": s.ShopView.OnClickGift(); return true;
-                    case "ads": s.StartView.OnClickAds(); return true;
-                    case "900": s.ShopView.OnClick900(); return true;
-                    case "5000": s.ShopView.OnClick5000(); return true;
-                    case "11000": s.ShopView.OnClick11000(); return true;
-                    case "24000": s.ShopView.OnClick24000(); return true;
-                }
-                return false;
-            case "restore": s.SetView.OnClickRestore(); return true;
-            case "sound": s.SetView.OnClickSound(); return true;
-            case "rate": s.SetView.OnClickComment(); return true;
-            case "rank": s.SetView.OnClickRank(); return true;
+                    "gift" => s.ShopView.OnClickGift,
+                    "ads" => s.StartView.OnClickAds,
+                    "900" => s.ShopView.OnClick900,
+                    "5000" => s.ShopView.OnClick5000,
+                    "11000" => s.ShopView.OnClick11000,
+                    "24000" => s.ShopView.OnClick24000,
+                    _ => null
+                };
+                if (buy == null) return false;
+                Press(s.ShopView.ContentObj, buy);
+                return true;
+            case "restore": Press(s.SetView.gameObject, s.SetView.OnClickRestore); return true;
+            case "sound": Press(s.SetView.gameObject, s.SetView.OnClickSound); return true;
+            case "rate": Press(s.SetView.gameObject, s.SetView.OnClickComment); return true;
+            case "rank": Press(s.SetView.gameObject, s.SetView.OnClickRank); return true;
         }
         return false;
     }
@@ -132,13 +136,20 @@ public static class Program
         handler();
     }
 
+    // The start screen's buttons: the code disables them while a level runs; a panel may cover them.
+    static bool StartShown(Scene s) =>
+        s.StartView.RightBottomTrans.GetChild(0).GetComponent<Button>().enabled && !s.ShopView.ContentObj.activeSelf && !s.SetView.gameObject.activeSelf && !EquipmentShown(s);
+
+    // The equipment view is shown while its content has slid in from the right edge.
+    static bool EquipmentShown(Scene s) => s.EquipmentView.ContentTrans.localPosition.x < AdjustScreenControl.TrueWidth / 2 - 1;
+
     // The close button of the panel on top.
     static void Close(Scene s)
     {
         if (WeaponLevelUpView.Instance.gameObject.activeSelf) WeaponLevelUpView.Instance.Hide();
         else if (s.SetView.gameObject.activeSelf) s.SetView.Hide();
         else if (s.ShopView.ContentObj.activeSelf) s.ShopView.Hide();
-        else s.EquipmentView.Hide();
+        else Press(EquipmentShown(s), s.EquipmentView.Hide);
     }
 
     #region look
@@ -151,8 +162,7 @@ public static class Program
             ("Settings", s.SetView.gameObject), ("Weapon level up", WeaponLevelUpView.Instance.gameObject),
             ("Reward box", s.BoxReward.ContentObj), ("Boss box", s.BoxBoss.gameObject)
         };
-        // The equipment view is shown while its content has slid in from the right edge.
-        if (s.EquipmentView.ContentTrans.localPosition.x < AdjustScreenControl.TrueWidth / 2 - 1)
+        if (EquipmentShown(s))
         {
             views.Insert(2, ("Equipment", s.EquipmentView.gameObject));
         }
