@@ -31,7 +31,7 @@ public class ShopTests : GameTest
         Assert.Equal(1, Tracked("BuyBoxReward"));
 
         // Each reward, a rare one (rarity 3 and up) among them, is revealed into its own bottom-row cell.
-        var won = Enumerable.Range(1, 12).SelectMany(id => Enumerable.Repeat(id, Equip.WeaponSaveData.DataList[id - 1].Count - before[id - 1]));
+        var won = Equip.WeaponSaveData.DataList.SelectMany((d, i) => Enumerable.Repeat(i + 1, d.Count - before[i])).ToList();
         Assert.Contains(won, id => Equip.GetWeaponConfigData(id).Rare >= 3);
         S.Reveal();
         var shown = S.BoxReward.CellDownObj.transform.parent.GetComponentsInChildren<BoxRewardIcon>().Select(c => c.IconSprite.sprite);
