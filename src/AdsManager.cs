@@ -80,8 +80,8 @@ public class AdsManager : MonoBehaviour
     #region 激励视频
 
     /// <summary>
-    /// The callback is invoked with true straight after the Java call, without waiting for the
-    /// video to finish.
+    /// The callback is invoked straight after the Java call, without waiting for the video to
+    /// finish; it reports a reward only when a rewarded video was loaded.
     /// </summary>
     public void ShowRewardedInterstitial(Action<bool> callback)
     {
@@ -90,7 +90,7 @@ public class AdsManager : MonoBehaviour
         jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
         jo.Call("loadVideo");
-        callback(true);
+        callback(_isLoadRewardedComplete);
     }
     #endregion
 

@@ -245,6 +245,11 @@ public class ArcherControl : MonoBehaviour
 
     private void LaunchWeapon()
     {
+        if (_role.IsDead || !_target)//已经死亡或者主角已经死亡
+        {
+            return;
+        }
+
         _role.BowLine.SetPosition(1, _defaultBowlinePos);
         _role.ArmTrans.localPosition = _armStartPos;
 

@@ -179,6 +179,11 @@ public class CasterControl : MonoBehaviour
 
     private void LaunchWeapon()
     {
+        if (_role.IsDead || !_target) //已经死亡或者主角已经死亡
+        {
+            return;
+        }
+
         _role.Attack(false, _power);
 
         DataManager.Instance.AttackHitRateAdd(EnemyType.Caster, ref _hitRate);

@@ -64,8 +64,7 @@ public class EnemyManager : Singleton<EnemyManager>
         _swordmanStartPos.y -= AdjustScreenControl.Instance.OffsetHeightHalf;
 
         SwordmanFinalPos.x -= AdjustScreenControl.Instance.OffsetWidthHalf;
-        // The y value is shifted by the width offset, not the height offset.
-        SwordmanFinalPos.y -= AdjustScreenControl.Instance.OffsetWidthHalf;
+        SwordmanFinalPos.y -= AdjustScreenControl.Instance.OffsetHeightHalf;
 
         // x 5个值
         int offsetX = (int)((_minMaxPos.w - _minMaxPos.z) / 5f);

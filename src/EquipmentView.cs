@@ -190,6 +190,10 @@ public class EquipmentView : MonoBehaviour
         {
             WeaponTagLevelUpObj.SetActive(EquipmentDataManager.Instance.IsShowCanLevelUpTag());
         }
+        else
+        {
+            WeaponTagLevelUpObj.SetActive(false);
+        }
         HelmetTagNewObj.SetActive(EquipmentDataManager.Instance.IsShowNewTagHelmet());
     }
 }

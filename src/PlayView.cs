@@ -133,6 +133,10 @@ public class PlayView : MonoBehaviour
         {
             SuccessEquipTagLevelUpObj.SetActive(EquipmentDataManager.Instance.IsShowCanLevelUpTag());
         }
+        else
+        {
+            SuccessEquipTagLevelUpObj.SetActive(false);
+        }
     }
 
     /// 胜利、失败界面回到首页

@@ -133,6 +133,7 @@ public class PlayerControl : MonoBehaviour
             // Ignores releases with no drag started here or one ended inside the dead zone.
             if (_isStartShoot == false || _curForce <= 0)
             {
+                _isStartShoot = false;
                 return;
             }
 

@@ -404,7 +404,7 @@ public class StartView : MonoBehaviour
         // With the ads button gone, the equipment and shop buttons are recentred at x = -100 and x
         // = 100.
         EquipmentBtnTrans.localPosition = new Vector3(-100, EquipmentBtnTrans.localPosition.y);
-        ShopBtnTrans.localPosition = new Vector3(100, EquipmentBtnTrans.localPosition.y);
+        ShopBtnTrans.localPosition = new Vector3(100, ShopBtnTrans.localPosition.y);
         AdsBtnObj.SetActive(false);
     }
 

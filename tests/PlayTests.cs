@@ -141,13 +141,19 @@ public class PlayTests : PlayFlowTest
         Assert.IsType<WeaponArrow>(arrow);
         Assert.True(arrow.GetComponent<Rigidbody2D>().velocity.x < 0);
 
+        // Killed while holding the full draw, the archer and the caster let nothing go.
+        Until(() => archer.GetComponent<ArcherControl>().IsInvoking("LaunchWeapon"));
         Kill(archer);
+        Assert.Single(S.GameRoot.GetComponentsInChildren<WeaponArrow>());
         RoleBase caster = null;
         Until(() => (caster = Enemies.RoleList.FirstOrDefault(r => r is CasterRole)) != null, 20);
         float casterAge = Until(() => S.GameRoot.GetComponentsInChildren<WeaponSpear>().Any(w => w.CompareTag("WeaponEnemy") && w.Role == caster));
         Assert.InRange(casterAge, 1.3f + 1 + 0.6f - 0.05f, 1.3f + 2 + 0.6f + 0.1f);
         var spear = S.GameRoot.GetComponentsInChildren<WeaponSpear>().Single(w => w.Role == caster);
         Assert.True(spear.GetComponent<Rigidbody2D>().velocity.x < 0);
+        Until(() => caster.GetComponent<CasterControl>().IsInvoking("LaunchWeapon"));
+        Kill(caster);
+        Assert.Single(S.GameRoot.GetComponentsInChildren<WeaponSpear>(), w => w.Role == caster);
         Assert.Empty(Debug.Errors);
     }
 
