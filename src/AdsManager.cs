@@ -33,7 +33,7 @@ public class AdsManager : MonoBehaviour
     }
     /// <summary>
     /// The SDK is initialized here before the reward callback is registered, because RewardVideoAd
-    /// is only assigned by SOLDANO.Init.
+    /// is only assigned by LF.Init.
     /// </summary>
     private void Start()
     {
