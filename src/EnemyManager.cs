@@ -343,7 +343,7 @@ public class EnemyManager : Singleton<EnemyManager>
     /// </summary>
     private void JudgeDeadXIndex(float x)
     {
-        int goOnIndex = -1;
+        int xIndex = -1;
 
         for (int i = 0, iMax = _posXArray.Length; i < iMax; i++)
         {
@@ -351,14 +351,14 @@ public class EnemyManager : Singleton<EnemyManager>
             // recorded.
             if (Mathf.Abs(x - _posXArray[i]) < 1)
             {
-                goOnIndex = i;
+                xIndex = i;
                 break;
             }
         }
-        if (_recordXIndexList.Contains(goOnIndex))
+        if (_recordXIndexList.Contains(xIndex))
         {
             // 清除对应x
-            _recordXIndexList.Remove(goOnIndex);
+            _recordXIndexList.Remove(xIndex);
         }
     }
 

@@ -637,7 +637,7 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
 
     public List<int> GetWeaponOpenBox(int count)
     {
-        var unlockIndex = new List<int>();
+        var idList = new List<int>();
         for (var i = 0; i < count; i++)
         {
             // The int overload of Random.Range excludes the max, so randomNum is 0 to total - 1.
@@ -651,8 +651,7 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
                 var indexMax = indexAll + weight;
                 if (randomNum >= indexAll && randomNum < indexMax)
                 {
-                    var randomIndex = _weaponConfigDataList[j].Id;
-                    unlockIndex.Add(randomIndex);
+                    idList.Add(_weaponConfigDataList[j].Id);
                     break;
                 }
 
@@ -662,9 +661,9 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
 
         // Rolled weapons are granted and saved before the list is returned. The list may contain
         // repeats.
-        WeaponAddCount(unlockIndex);
+        WeaponAddCount(idList);
 
-        return unlockIndex;
+        return idList;
     }
 
     public Color GetWeaponColor(int id)

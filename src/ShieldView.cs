@@ -141,12 +141,12 @@ public class ShieldView : MonoBehaviour
         EquipmentView.Instance.RefreshGold();
         EquipmentDataManager.Instance.ShieldAddCount(id, 1);
         RefreshBuyCellVisible();
-        // temp is the scrollable range, meaning the content height minus the visible height.
-        var temp = ContentTrans.sizeDelta.y - (AdjustScreenControl.TrueHeight - 297);
+        // The scrollable range is the content height minus the visible height.
+        var scrollRange = ContentTrans.sizeDelta.y - (AdjustScreenControl.TrueHeight - 297);
         // Converts the new shield's row position into a normalized scroll value, where 1 is the
         // top. This assumes row index id-1. The extra 1 when the buy panel is gone accounts for
         // the 232 shift.
-        var offset = 1 - ((id - (BuyBgImg.gameObject.activeSelf ? 1 : 2)) * 232) / temp;
+        var offset = 1 - ((id - (BuyBgImg.gameObject.activeSelf ? 1 : 2)) * 232) / scrollRange;
         ScrollRect.DOVerticalNormalizedPos(Mathf.Clamp01(offset), .5f).onComplete = delegate
         {
             _cellList[id-1].PlayUnlockAnim();

@@ -44,27 +44,27 @@ public class WeaponEffect12 : WeaponEffectBase {
             var col=colliders[i];
             // A role can own several colliders, so results are grouped by parent role and tracked
             // in the list to hit each role once.
-            var temp = col.GetComponentInParent<RoleBase>();
+            var role = col.GetComponentInParent<RoleBase>();
             // The spear's own role is never hit.
-            if (temp == null || temp == roleMine) {
+            if (role == null || role == roleMine) {
                 continue;
             }
 
-            if (effectedRoleList.Contains(temp)) {
+            if (effectedRoleList.Contains(role)) {
                 continue;
             }
 
             // Only a living role is killed and rewarded; one already dead still receives the
             // lightning push below.
-            if (!temp.IsDead) {
-                temp.Hit(999999);
+            if (!role.IsDead) {
+                role.Hit(999999);
                 Singleton<DataManager>.Instance.HitDeadAddGold(1);
                 Singleton<DataManager>.Instance.AddEnemyCountDefeat();
-                temp.SetStatus(true);
-                Singleton<EnemyManager>.Instance.Dead(temp);
+                role.SetStatus(true);
+                Singleton<EnemyManager>.Instance.Dead(role);
             }
-            temp.HitByLightningEffect(pos, 200000);
-            effectedRoleList.Add(temp);
+            role.HitByLightningEffect(pos, 200000);
+            effectedRoleList.Add(role);
 
         }
 

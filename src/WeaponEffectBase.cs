@@ -15,8 +15,8 @@ public class WeaponEffectBase : MonoBehaviour {
 
 		// A weapon's first use in a started game always triggers and is saved in PlayerPrefs.
 		// Weapon 1 is exempt, and the dictionary is only read when the first two tests pass.
-		var hasSolder=Id != 1&&GameControl.Instance.IsStart && Singleton<EquipmentDataManager>.Instance.WeaponFirstUseDic[Id] == 0;
-		if (hasSolder) {
+		var isFirstUse=Id != 1&&GameControl.Instance.IsStart && Singleton<EquipmentDataManager>.Instance.WeaponFirstUseDic[Id] == 0;
+		if (isFirstUse) {
 			Singleton<EquipmentDataManager>.Instance.WeaponFirstUseDic[Id] = 1;
 			PlayerPrefs.SetInt("WeaponFirstUse" + Id, 1);
 		}
@@ -24,7 +24,7 @@ public class WeaponEffectBase : MonoBehaviour {
 		var probability = Singleton<EquipmentDataManager>.Instance.GetOneWeaponEffectProbability(Id, -1);
 		// Probability is a percentage: a roll of 0 to 99 must be below it, so 30 triggers 30% of
 		// the time, 0 never and 100 always.
-		if (Random.Range(0, 100) >= probability && !hasSolder) {
+		if (Random.Range(0, 100) >= probability && !isFirstUse) {
 			EffectHasObj.SetActive(false);
 			return;
 		}

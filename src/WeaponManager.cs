@@ -86,9 +86,9 @@ public class WeaponManager : Singleton<WeaponManager>
         missileObj.transform.localScale = templateTrans.lossyScale;
 
         missileObj.name = "arrow";
-        var spear = missileObj.GetComponent<WeaponArrow>();
-        spear.Init(force, isPlayer, role);
-        _weaponList.Add(spear);
+        var arrow = missileObj.GetComponent<WeaponArrow>();
+        arrow.Init(force, isPlayer, role);
+        _weaponList.Add(arrow);
         AudioManager.Instance.PlayAudio(AudioPlayType.WeaponCreateArrow);
     }
 
