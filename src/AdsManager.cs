@@ -69,10 +69,8 @@ public class AdsManager : MonoBehaviour
         {
             return;
         }
-        AndroidJavaClass jc;
-        AndroidJavaObject jo;
-        jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
         jo.Call("loadInside");
     }
     #endregion
@@ -85,10 +83,8 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     public void ShowRewardedInterstitial(Action<bool> callback)
     {
-        AndroidJavaClass jc;
-        AndroidJavaObject jo;
-        jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
         jo.Call("loadVideo");
         callback(_isLoadRewardedComplete);
     }

@@ -34,7 +34,7 @@ public class EnemyManager : Singleton<EnemyManager>
     public float Progress
     {
         // With _totalEnemy at zero the division gives NaN.
-        get { return (float)_curDeadEnemy / (float)_totalEnemy; }
+        get { return (float)_curDeadEnemy / _totalEnemy; }
     }
 
     int _totalEnemy;
@@ -364,10 +364,10 @@ public class EnemyManager : Singleton<EnemyManager>
 
     private void EnterBossStatus()
     {
-        var list = ZALRIZA.Singleton<BossDataManager>.Instance.ConfigDataList;
+        var list = Singleton<BossDataManager>.Instance.ConfigDataList;
         // Level 2 maps to config 0, wrapping by the list length. Boss 1 is used if the prefab is
         // missing.
-        var index = (ZALRIZA.Singleton<DataManager>.Instance.Level - 2) % list.Count;
+        var index = (Singleton<DataManager>.Instance.Level - 2) % list.Count;
         var configData = list[index];
         GameObject prefab = Resources.Load<GameObject>("Boss/" + configData.Id);
         if (!prefab)
@@ -388,6 +388,6 @@ public class EnemyManager : Singleton<EnemyManager>
         roleBase.AppleObj.SetActive(false);
         StartView.Instance.EnterBossStatus(configData.Name);
 
-        ZALRIZA.Singleton<WeaponManager>.Instance.ClearHitBossWeaponList();
+        Singleton<WeaponManager>.Instance.ClearHitBossWeaponList();
     }
 }

@@ -69,8 +69,7 @@ public class GameManager : MonoBehaviour {
             // The session is logged and cleared on pause, so a quit while paused does not log it
             // twice.
             if (_startTime > 0) {
-                long seconds = 0;
-                seconds = (System.DateTime.Now.Ticks - _startTime) / 10000000;
+                long seconds = (System.DateTime.Now.Ticks - _startTime) / 10000000;
                 Singleton<StatsManager>.Instance.LogEvent2("playtime_session", new Dictionary<string, string>() {
                     { "time",seconds.ToString() }
                 });
@@ -92,8 +91,7 @@ public class GameManager : MonoBehaviour {
     void OnApplicationQuit() {
         // A quit with no active session logs nothing.
         if (_startTime > 0) {
-            long seconds = 0;
-            seconds = (System.DateTime.Now.Ticks - _startTime) / 10000000;
+            long seconds = (System.DateTime.Now.Ticks - _startTime) / 10000000;
             Singleton<StatsManager>.Instance.LogEvent2("playtime_session", new Dictionary<string, string>() {
                     { "time",seconds.ToString() }
                 });

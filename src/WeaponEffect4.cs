@@ -14,6 +14,6 @@ public class WeaponEffect4 : WeaponEffectBase {
 		force = force > 2000 ? 2000 : force;
 		// Integer Random.Range leaves out the max, so the angle is between -45 and 44 degrees.
 		transform.localEulerAngles = new Vector3(0, 0, Random.Range(-45, 45));
-		var weapon = ZALRIZA.Singleton<WeaponManager>.Instance.CreateSpear(transform,force * 50, true, roleBase,Id);
+		ZALRIZA.Singleton<WeaponManager>.Instance.CreateSpear(transform,force * 50, true, roleBase,Id);
 	}
 }

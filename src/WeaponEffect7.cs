@@ -24,21 +24,19 @@ public class WeaponEffect7 : WeaponEffectBase {
 		obj.transform.position = transform.position;
 		GameObject.Destroy(obj, 1.1f);
 
-		float force;
-		var velocity = GetComponent<Rigidbody2D>().velocity;
-		force = velocity.magnitude;
+		float force = GetComponent<Rigidbody2D>().velocity.magnitude;
 
 		var rotate = transform.localEulerAngles.z;
 
 		// Two copies are launched 15 degrees either side of the current heading at the same force;
 		// the spear's rotation is then restored.
 		transform.localEulerAngles = new Vector3(0, 0, rotate + 15);
-		var weaponAdd = ZALRIZA.Singleton<WeaponManager>.Instance.CreateSpear(transform, force * 50, true, weaponSpear.Role,Id);
+		var weaponAdd = Singleton<WeaponManager>.Instance.CreateSpear(transform, force * 50, true, weaponSpear.Role,Id);
 		// Copies lose the effect so they cannot split again.
 		weaponAdd.GetComponent<WeaponEffect7>().SetNotEffect();
 
 		transform.localEulerAngles = new Vector3(0, 0, rotate - 15);
-		var weaponAdd2 = ZALRIZA.Singleton<WeaponManager>.Instance.CreateSpear(transform, force * 50, true, weaponSpear.Role,Id);
+		var weaponAdd2 = Singleton<WeaponManager>.Instance.CreateSpear(transform, force * 50, true, weaponSpear.Role,Id);
 		weaponAdd2.GetComponent<WeaponEffect7>().SetNotEffect();
 
 		transform.localEulerAngles = new Vector3(0, 0, rotate);

@@ -104,7 +104,7 @@ public class WeaponLevelUpView : MonoBehaviour
              {
                  // The cover width is proportional to the copies held. Example: 3 of 10 copies
                  // gives 30% of the default width.
-                 _size.x = (float)_data.Count / total * _defaultWidth;;
+                 _size.x = (float)_data.Count / total * _defaultWidth;
                  CountProgressCoverTrans.sizeDelta = _size;
                  GoldObj.SetActive(false);
                  NoEnoughCountTxt.text = "Find " + (total - _data.Count) + " more\n copies to LVL";

@@ -75,7 +75,7 @@ public class WeaponManager : Singleton<WeaponManager>
 
         AudioManager.Instance.PlayAudio(AudioPlayType.WeaponCreateSpear);
 
-        return spearObj.gameObject;
+        return spearObj;
     }
 
     public void CreateArrow(Transform templateTrans, float force, bool isPlayer, RoleBase role)
@@ -142,7 +142,7 @@ public class WeaponManager : Singleton<WeaponManager>
     /// </summary>
     public void CreateBloodHead(Transform parentTrans, Vector3 pos, float rotate)
     {
-        var obj = Object.Instantiate(_prefabBloodHead, pos, Quaternion.Euler(-rotate + 180, 90, -90), parentTrans);
+        Object.Instantiate(_prefabBloodHead, pos, Quaternion.Euler(-rotate + 180, 90, -90), parentTrans);
     }
 
     /// <summary>
