@@ -98,7 +98,7 @@ public class DataManager : Singleton<DataManager>
     {
         Level += 1;
         PlayerPrefs.SetInt("Level", Level);
-        GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.highlevel", Level);
+        GameCenterManager.Instance.ReportScore(GameCenterManager.Level, Level);
         StatsManager.Instance.LogEvent("Level" + Level.ToString("000"));
     }
 

@@ -358,7 +358,7 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
         if (WeaponSaveData.DataList[id - 1].Count < 0)
         {
             _totalWeaponLevel++;
-            GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.totalweaponlevels", _totalWeaponLevel);
+            GameCenterManager.Instance.ReportScore(GameCenterManager.WeaponTotalLevel, _totalWeaponLevel);
         }
 
         WeaponSaveData.DataList[id - 1].Count += count;
@@ -389,7 +389,7 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
 
         if (_totalWeaponLevel > lastTLevel)
         {
-            GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.totalweaponlevels", _totalWeaponLevel);
+            GameCenterManager.Instance.ReportScore(GameCenterManager.WeaponTotalLevel, _totalWeaponLevel);
         }
 
         PlayerPrefs.SetString("WeaponData", JsonUtility.ToJson(WeaponSaveData));
@@ -422,7 +422,7 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
         DataManager.Instance.ChangeGold(-needGold);
         EquipmentView.Instance.RefreshGold();
         _totalWeaponLevel++;
-        GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.totalweaponlevels", _totalWeaponLevel);
+        GameCenterManager.Instance.ReportScore(GameCenterManager.WeaponTotalLevel, _totalWeaponLevel);
         return true;
     }
 

@@ -44,8 +44,7 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     private long _startTime = -1;
     IEnumerator Start() {
-        // Ticks are 100 ns each, so the duration later divides by 10,000,000 for seconds, e.g.
-        // 900,000,000 ticks is 90 s.
+        // Ticks are 100 ns each, so the duration later divides by TicksPerSecond for seconds.
         _startTime = System.DateTime.Now.Ticks;
         Singleton<SceneMgr>.Instance.SwitchToScene(EnumSceneID.START);
         Singleton<StatsManager>.Instance.Init();
@@ -69,7 +68,7 @@ public class GameManager : MonoBehaviour {
             // The session is logged and cleared on pause, so a quit while paused does not log it
             // twice.
             if (_startTime > 0) {
-                long seconds = (System.DateTime.Now.Ticks - _startTime) / 10000000;
+                long seconds = (System.DateTime.Now.Ticks - _startTime) / System.TimeSpan.TicksPerSecond;
                 Singleton<StatsManager>.Instance.LogEvent2("playtime_session", new Dictionary<string, string>() {
                     { "time",seconds.ToString() }
                 });
@@ -91,7 +90,7 @@ public class GameManager : MonoBehaviour {
     void OnApplicationQuit() {
         // A quit with no active session logs nothing.
         if (_startTime > 0) {
-            long seconds = (System.DateTime.Now.Ticks - _startTime) / 10000000;
+            long seconds = (System.DateTime.Now.Ticks - _startTime) / System.TimeSpan.TicksPerSecond;
             Singleton<StatsManager>.Instance.LogEvent2("playtime_session", new Dictionary<string, string>() {
                     { "time",seconds.ToString() }
                 });

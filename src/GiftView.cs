@@ -35,8 +35,8 @@ public class GiftView : MonoBehaviour
         // Once enabled, the button stays enabled without any more time checks until it is clicked.
         if (GiftBtn.enabled) return;
         
-        // Seconds since the last claim, from ticks ÷ 10,000,000.
-        long dirTime = (DateTime.Now.Ticks - _lastGiftTime) / 10000000;
+        // Seconds since the last claim.
+        long dirTime = (DateTime.Now.Ticks - _lastGiftTime) / TimeSpan.TicksPerSecond;
         if (dirTime > _GiftIntervalTime)
         {
             GiftBtn.enabled = true;

@@ -9,9 +9,9 @@ public class StatsManager : Singleton<StatsManager>
     // 上次发送的时间
     private long _lastSendTime;
     /// <summary>
-    /// One minute in DateTime ticks, where one tick is 100 ns: 10,000,000 ticks × 60 = 600,000,000.
+    /// One minute in DateTime ticks.
     /// </summary>
-    private const int _AMinute = 10000000 * 60;
+    private const long _AMinute = TimeSpan.TicksPerMinute;
 
     public void Init()
     {
