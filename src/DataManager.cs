@@ -60,7 +60,7 @@ public class DataManager : Singleton<DataManager>
     /// <summary>
     /// A headshot also counts as a defeat, so EnemyCountDefeat includes headshots.
     /// </summary>
-    public void AddEnemyCountEnemyCountHeatshot()
+    public void AddEnemyCountHeatshot()
     {
         EnemyCountHeatshot += 1;
         PlayerPrefs.SetInt("EnemyCountHeatshot", EnemyCountHeatshot);

@@ -36,10 +36,10 @@ public class ShowFrame : MonoBehaviour
 
     void OnGUI()
     {
-        GUIStyle bb = new GUIStyle();
-        bb.normal.background = null; //这是设置背景填充的 
-        bb.normal.textColor = new Color(1.0f, 0.0f, 0.0f); //设置字体颜色的 
-        bb.fontSize = 40; //当然，这是字体大小 
-        GUI.Label(new Rect(50, 10, 100, 100), "FPS: " + m_FPS, bb);
+        GUIStyle style = new GUIStyle();
+        style.normal.background = null; //这是设置背景填充的 
+        style.normal.textColor = new Color(1.0f, 0.0f, 0.0f); //设置字体颜色的 
+        style.fontSize = 40; //当然，这是字体大小 
+        GUI.Label(new Rect(50, 10, 100, 100), "FPS: " + m_FPS, style);
     }
 }

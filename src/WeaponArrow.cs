@@ -169,7 +169,7 @@ public class WeaponArrow : WeaponBase
                 if (isHit && !role.IsDead)
                 {
                     if (type == 3)
-                        Singleton<DataManager>.Instance.AddEnemyCountEnemyCountHeatshot();
+                        Singleton<DataManager>.Instance.AddEnemyCountHeatshot();
                     else
                         Singleton<DataManager>.Instance.AddEnemyCountDefeat();
                 }

@@ -192,7 +192,7 @@ public class WeaponSpear : WeaponBase
                 if (isHit && !role.IsDead)
                 {
                     if (type == 3)
-                        Singleton<DataManager>.Instance.AddEnemyCountEnemyCountHeatshot();
+                        Singleton<DataManager>.Instance.AddEnemyCountHeatshot();
                     else
                         Singleton<DataManager>.Instance.AddEnemyCountDefeat();
                 }
